@@ -1,0 +1,76 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BelteNo
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Agent_CustomerListinoDispPage : ContentPage
+    {
+        Response_ListaClienti cliente = null;
+        public Agent_CustomerListinoDispPage(Response_ListaClienti a)
+        {
+            InitializeComponent();
+            cliente = a;
+            BindingContext = cliente;
+        }
+        public void GoBack(Object sender, EventArgs e)
+        {
+            // Replaces the whole navigation root rather than popping, so this page and its
+            // customer are discarded.
+            Application.Current.MainPage = new TabbedPageMenu();
+        }
+        async public void Check_DB(Object sender, EventArgs e)
+        {
+            // Runs on every keystroke, because the entry's TextChanged event fires this handler.
+            // Fewer than three non-blank characters clears the list instead of querying the
+            // server.
+            if(customer_search.Text.Trim().Length >= 3)
+            {
+                HttpClient client = new HttpClient();
+
+                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "https://www.dealer-portal.example/mobappv2/mob_app_dealer_product_list.php?customerid=" + cliente.customer_id + "&lng=1&keyword=" + Uri.EscapeDataString(customer_search.Text));
+
+                HttpResponseMessage response = await client.SendAsync(request);
+                string deserializeObj = await response.Content.ReadAsStringAsync();
+
+                // When nothing matches, the server sends the literal text "null". That case
+                // empties the list rather than being deserialized.
+                if (deserializeObj.Equals("null") == false)
+                {
+                    var document = JsonConvert.DeserializeObject<List<Response_ListaProdotti>>(deserializeObj);
+                    // Several requests can be in flight at once. Whichever finishes last sets the
+                    // list, even if it answers an older keyword.
+                    listView.ItemsSource = document;
+                }
+                else
+                {
+                    listView.ItemsSource = null;
+                }
+            }
+            else
+            {
+                listView.ItemsSource = null;
+            }
+        }
+
+        async public void ShowProdInfo(Object sender, ItemTappedEventArgs e)
+        {
+            var item = (Response_ListaProdotti)e.Item;
+            // The status string also serves as the row's frame colour in the XAML. Only exactly
+            // "Green" hides the arrival forecast.
+            if (item.availabilitystatus.Equals("Green"))
+            {
+                await DisplayAlert("", "Barcode : " + item.prodbarcode, "OK");
+            }
+            else
+            {
+                await DisplayAlert("", "Barcode : " + item.prodbarcode + "\nProssimo arrivo : " + item.prodarrivalforecasting, "OK");
+            }
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using Xamarin.Forms;
+
+namespace BelteNo
+{
+	
+	public partial class Agent_CustomerSospesiPage : ContentPage
+	{
+		Response_ListaClienti cliente;
+		public Agent_CustomerSospesiPage (Response_ListaClienti a)
+		{
+			InitializeComponent ();
+            cliente = a;
+            BindingContext = cliente;
+		}
+        public void GoBack(Object sender, EventArgs e)
+        {
+            Application.Current.MainPage = new TabbedPageMenu();
+        }
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            HttpClient httpClient = new HttpClient();
+            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, "http://www.dealerportal.example/mobappv2/mob_app_dealer_outstanding.php?customerid=" + cliente.customer_id);
+            var result = await httpClient.SendAsync(req);
+            var content = await result.Content.ReadAsStringAsync();
+            if (!content.Equals("null"))
+            {
+                List<Response_Sospesi> lista = JsonConvert.DeserializeObject<List<Response_Sospesi>>(content);
+                for(int i =0; i< lista.Count; i++)
+                {
+                    string[] date = lista[i].docdate.Split(' ')[0].Split('-');
+                    lista[i].docdate = date[2] + "-" + date[1] + "-" + date[0];
+                }
+                listView.ItemsSource = lista;
+            }
+            else
+            {
+                listView.ItemsSource = null;
+            }
+            
+        }
+        public async void ShowSospesoInfo(object sender, ItemTappedEventArgs e)
+        {
+            Response_Sospesi soso = (Response_Sospesi)e.Item;
+            string segno = "";
+            if (soso.docmark.Equals("0"))
+            {
+                segno = "no";
+            }
+            else
+            {
+                segno = "si";
+            }
+            await DisplayAlert("", "N° Doc : "+soso.docnum+"\nContras : "+segno+"\nData Insoluto : "+soso.docexpirydate, "OK");
+        }
+	}
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Net.Http;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using PCLStorage;
+using Plugin.Permissions.Abstractions;
+using Xamarin.Forms;
+
+namespace BelteNo
+{
+    public partial class TargetAndPromoPage : ContentPage
+    {
+        public TargetAndPromoPage()
+        {
+            InitializeComponent();
+        }
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+
+            if (!Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
+            {
+                if (Application.Current.MainPage.Navigation.ModalStack.Count <= 0)
+                {
+                    await Application.Current.MainPage.Navigation.PushModalAsync(new InternetNonDisponibilePage());
+                }
+            }
+            else
+            {
+                try
+                {
+                    var status = await Plugin.Permissions.CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage);
+                    if (status != PermissionStatus.Granted)
+                    {
+                        await Utils.CheckPermissions(Permission.Storage);
+                    }
+                }
+                catch (Exception ex) { }
+
+
+
+                HttpClient httpClient = new HttpClient();
+
+                var requestMessage = new HttpRequestMessage(HttpMethod.Get, "http://www.agentportal.example/mobappv2/mob_app_agent_bonus.php?userid=" + GlobalVariables.userid);
+
+                var response = await httpClient.SendAsync(requestMessage);
+
+                var json = await response.Content.ReadAsStringAsync();
+
+                if (!json.Equals("null"))
+                {
+                    var busObj = JsonConvert.DeserializeObject<List<Response_Target>>(json);
+
+                    string[] amount = busObj[0].curamount.Split('.');
+                    string[] max_bonus = busObj[0].price_01.Split('.');
+                    string[] max_bonus_02 = busObj[0].price_02.Split('.');
+                    string[] max_bonus_03 = busObj[0].price_03.Split('.');
+                    int curAm = Convert.ToInt32(amount[0]);
+                    int maxBonus = Convert.ToInt32(max_bonus[0]);
+                    string tmpStr = max_bonus[0];
+                    int maxBonus_02 = Convert.ToInt32(max_bonus_02[0]);
+                    int maxBonus_03 = Convert.ToInt32(max_bonus_03[0]);
+                    int hundred = 100;
+                    int perc = (curAm * hundred) / maxBonus;
+                    int perc_02 = hundred - perc;
+                    if (perc_02 < 0)
+                    {
+                        perc = (curAm * hundred) / maxBonus_02;
+                        perc_02 = hundred - perc;
+                        tmpStr = max_bonus_02[0];
+                    }
+                    if (perc_02 < 0)
+                    {
+                        perc = (curAm * hundred) / maxBonus_03;
+                        perc_02 = hundred - perc;
+                        tmpStr = max_bonus_03[0];
+                    }
+
+
+                    if (perc_02 < 0)
+                    {
+                        perc_02 = 1;
+                    }
+
+                    if (perc != 0)
+                    {
+                        col1.Width = new GridLength(perc, GridUnitType.Star);
+                    }
+                    if (perc_02 != 0)
+                    {
+                        col2.Width = new GridLength(perc_02, GridUnitType.Star);
+                    }
+
+                    curamount.Text = (amount[0] + "€");
+                    price_01.Text = (tmpStr + "€");
+                    string[] ss = busObj[0].enddate.Split('-');
+                    enddate.Text = ss[2] + "-" + ss[1] + "-" + ss[0];
+                    today_perc.Text = "(" + perc + "%)";
+
+                }
+
+
+                HttpClient httpClient_02 = new HttpClient();
+
+                requestMessage = new HttpRequestMessage(HttpMethod.Get, "http://www.agentportal.example/mobappv2/mob_app_agent_docs.php?userid=" + GlobalVariables.userid);
+
+                response = await httpClient_02.SendAsync(requestMessage);
+
+                json = await response.Content.ReadAsStringAsync();
+
+                if (!json.Equals("null"))
+                {
+                    var promos = JsonConvert.DeserializeObject<List<Response_Promo>>(json);
+                    listView.ItemsSource = promos;
+
+                    no_promo.IsVisible = false;
+                }
+                else
+                {
+                    listView.ItemsSource = null;
+                    no_promo.IsVisible = true;
+                }
+            }
+
+        }
+
+        public async void OnItemClicked(object sender, ItemTappedEventArgs e)
+        {
+            act_ind.IsVisible = true;
+            listView.IsVisible = false;
+
+            var item = (Response_Promo)e.Item;
+            var wlink = "http://www.agentportal.example/mobappv2/mob_app_download_doc.php?f=" + item.docfilename;
+            if (Device.RuntimePlatform == "iOS")
+            {
+                Device.OpenUri(new Uri(wlink));
+            }
+            else if (Device.RuntimePlatform == "Android")
+            {
+
+                MemoryStream stream = new MemoryStream();
+                using (System.Net.Http.HttpClient yyylient = new System.Net.Http.HttpClient())
+                {
+                    var resultStream = await yyylient.GetStreamAsync(new System.Uri(wlink));
+                    if (resultStream != null)
+                    {
+                        await resultStream.CopyToAsync(stream);
+                    }
+                }
+
+                var filename = "file1.pdf";
+                var file = await FileSystem.Current.LocalStorage.CreateFileAsync(filename, CreationCollisionOption.ReplaceExisting);
+
+
+                using (System.IO.Stream sC = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite))
+                {
+                    stream.WriteTo(sC);
+
+                }
+
+
+                string filepath = file.Path;
+                DependencyService.Get<IPDFMng>().OpenFile(filepath, item.docfilename);
+            }
+
+            act_ind.IsVisible = false;
+            listView.IsVisible = true;
+            listView.SelectedItem = null;
+        }
+    }
+}
