@@ -1,4 +1,3 @@
-using KVoice_Agent.Pages;
 using Newtonsoft.Json;
 using System;
 using System.Net.Http;

@@ -97,7 +97,7 @@ namespace BelteNo
         }
 
         /* Chiamata http post per mandare l'audio */
-        async Task SendRecAsync(object sender, EventArgs e)
+        async void SendRecAsync(object sender, EventArgs e)
         {
             // Disabilito il pusltante invio e setto l'indicatore di attività a visible
             send_rec.IsEnabled = false;

@@ -1,0 +1,114 @@
+using System.IO;
+using Plugin.Connectivity;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
+using Xamarin.Forms;
+using Xunit;
+using static BelteNo.Tests.Phone;
+
+namespace BelteNo.Tests
+{
+    public class ServiceTests
+    {
+        [Fact]
+        public void Login_with_right_credentials_saves_them_and_shows_the_tabs()
+        {
+            Start();
+            var login = Shown;
+
+            Type(login, "username", "mario");
+            Type(login, "password", "rossi2026");
+            Tap(login, "Login");
+
+            WaitFor(() => Shown is TabbedPageMenu, "tab menu");
+            Assert.Equal("Info", Ui(() => ((TabbedPage)Shown).Children[0].Title));
+            Assert.Equal(new[] { "mario", "rossi2026", "7", "A" }, File.ReadAllLines(GlobalVariables.filePath));
+        }
+
+        [Fact]
+        public void Login_with_a_wrong_password_is_refused()
+        {
+            Start();
+            var login = Shown;
+
+            Type(login, "username", "mario");
+            Type(login, "password", "wrong");
+            Tap(login, "Login");
+
+            See("[alert] Attenzione: User e/o Password sbagliate [OK]");
+            Assert.IsType<Login>(Shown);
+            Assert.Equal("", File.ReadAllText(GlobalVariables.filePath));
+        }
+
+        static MainPage Record()
+        {
+            Start(Agent);
+            var sos = Tab<MainPage>();
+            Tap(Named<Button>(sos, "rec"));
+            Tap(Named<Button>(sos, "stop_rec"));
+            return sos;
+        }
+
+        [Fact]
+        public void Sos_sends_the_recording_with_the_users_credentials()
+        {
+            var sos = Record();
+
+            Tap(Named<Button>(sos, "send_rec"));
+
+            See("[alert] Inviato: Il messaggio è arrivato a destinazione [OK]");
+            var stored = Received("mario");
+            Assert.EndsWith("AudioFile.mp4", stored);
+            Assert.Equal(File.ReadAllBytes(GlobalVariables.AndroidAudioFilePath), File.ReadAllBytes(stored));
+            Assert.True(Named<Button>(sos, "rec").IsVisible);
+        }
+
+        [Fact]
+        public void Sos_send_without_the_server_shows_an_error()
+        {
+            var sos = Record();
+            Server("stop");
+            try
+            {
+                Tap(Named<Button>(sos, "send_rec"));
+
+                See("[alert] Errore: Il messaggio NON è arrivato a destinazione [OK]");
+                Assert.True(Named<Button>(sos, "send_rec").IsVisible);
+            }
+            finally
+            {
+                Server("start");
+            }
+        }
+
+        [Fact]
+        public void Offline_the_connection_watch_shows_internet_non_disponibile_until_online()
+        {
+            Start(Agent);
+            CrossConnectivity.Current.FlightMode = true;
+
+            WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.Count == 1, "Internet non disponibile page");
+            var offline = Ui(() => Application.Current.MainPage.Navigation.ModalStack[0]);
+            Assert.IsType<InternetNonDisponibilePage>(offline);
+            Tap(offline, "Aggiorna pagina");
+            See("[alert] : Nessuna connessione internet attiva [OK]");
+
+            CrossConnectivity.Current.FlightMode = false;
+            Tap(offline, "Aggiorna pagina");
+            WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.Count == 0, "page closed");
+        }
+
+        [Fact]
+        public void A_refused_permission_offers_the_settings()
+        {
+            Start(Agent);
+            CrossPermissions.Current.Answer = PermissionStatus.Denied;
+
+            Tab<MainPage>();
+
+            See("[alert] Accesso al MICROFONO e alla MEMORIA richiesto: ");
+            See("[Impostazioni]");
+            Assert.Equal(1, CrossPermissions.Current.SettingsOpened);
+        }
+    }
+}
