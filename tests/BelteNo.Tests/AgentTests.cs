@@ -89,7 +89,7 @@ namespace BelteNo.Tests
             TapRow(list, 0);
 
             See("[screen] TabbedPageMenu_InfoCliente (Info, Prodotti, Promo, Sospesi, Chiedi)");
-            Assert.Equal("102", Ui(() => ((Response_ListaClienti)Shown.BindingContext ?? (Response_ListaClienti)((TabbedPage)Shown).Children[0].BindingContext).customer_id));
+            Assert.Equal("102", Ui(() => ((Response_ListaClienti)((TabbedPage)Shown).Children[0].BindingContext).customer_id));
         }
 
         [Fact]
