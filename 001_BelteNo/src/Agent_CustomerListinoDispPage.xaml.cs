@@ -31,20 +31,34 @@ namespace BelteNo
             // server.
             if(customer_search.Text.Trim().Length >= 3)
             {
+                string keyword = customer_search.Text;
                 HttpClient client = new HttpClient();
 
-                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "https://www.dealer-portal.example/mobappv2/mob_app_dealer_product_list.php?customerid=" + cliente.customer_id + "&lng=1&keyword=" + Uri.EscapeDataString(customer_search.Text));
+                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "https://www.dealer-portal.example/mobappv2/mob_app_dealer_product_list.php?customerid=" + cliente.customer_id + "&lng=1&keyword=" + Uri.EscapeDataString(keyword));
 
-                HttpResponseMessage response = await client.SendAsync(request);
-                string deserializeObj = await response.Content.ReadAsStringAsync();
+                string deserializeObj;
+                try
+                {
+                    HttpResponseMessage response = await client.SendAsync(request);
+                    deserializeObj = await response.Content.ReadAsStringAsync();
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("Errore", "Servizio non disponibile", "OK");
+                    return;
+                }
+                // Several requests can be in flight at once: a reply to a keyword that is no
+                // longer the search text is dropped.
+                if (keyword != customer_search.Text)
+                {
+                    return;
+                }
 
                 // When nothing matches, the server sends the literal text "null". That case
                 // empties the list rather than being deserialized.
                 if (deserializeObj.Equals("null") == false)
                 {
                     var document = JsonConvert.DeserializeObject<List<Response_ListaProdotti>>(deserializeObj);
-                    // Several requests can be in flight at once. Whichever finishes last sets the
-                    // list, even if it answers an older keyword.
                     listView.ItemsSource = document;
                 }
                 else

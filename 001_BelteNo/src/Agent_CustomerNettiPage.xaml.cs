@@ -29,8 +29,17 @@ namespace BelteNo
         {
             base.OnAppearing();
             HttpClient httpClienti = new HttpClient();
-            HttpRequestMessage httpbodyi = new HttpRequestMessage(HttpMethod.Get, "http://www.promo-service.example/mobappv2/mob_app_dealer_promo_list.php?customerid=" + cliente.customer_id);
-            var responsestringi = await (await httpClienti.SendAsync(httpbodyi)).Content.ReadAsStringAsync();
+            HttpRequestMessage httpbodyi = new HttpRequestMessage(HttpMethod.Get, "https://www.promo-service.example/mobappv2/mob_app_dealer_promo_list.php?customerid=" + cliente.customer_id);
+            string responsestringi;
+            try
+            {
+                responsestringi = await (await httpClienti.SendAsync(httpbodyi)).Content.ReadAsStringAsync();
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("Errore", "Servizio non disponibile", "OK");
+                return;
+            }
             if (!responsestringi.Equals("null") && !responsestringi.Equals("") && !responsestringi.Equals("KO") && responsestringi != null)
             {
                 var data = JsonConvert.DeserializeObject<List<Response_Netti>>(responsestringi);

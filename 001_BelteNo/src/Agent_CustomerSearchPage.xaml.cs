@@ -17,10 +17,25 @@ namespace BelteNo
 		{
 			if (customer_search.Text.Trim().Length >= 3)
 			{
+			string companyname = customer_search.Text;
 			var client = new HttpClient();
-			var request = new HttpRequestMessage(HttpMethod.Get, "http://www.dealerapp.example/mobappv2/mob_app_agent_dealer_list.php?userid=" + GlobalVariables.userid + "&companyname=" + Uri.EscapeDataString(customer_search.Text));
-			var dealerlist = await client.SendAsync(request);
-			var json = await dealerlist.Content.ReadAsStringAsync();
+			var request = new HttpRequestMessage(HttpMethod.Get, "https://www.dealerapp.example/mobappv2/mob_app_agent_dealer_list.php?userid=" + GlobalVariables.userid + "&companyname=" + Uri.EscapeDataString(companyname));
+			string json;
+			try
+			{
+				var dealerlist = await client.SendAsync(request);
+				json = await dealerlist.Content.ReadAsStringAsync();
+			}
+			catch (Exception)
+			{
+				await DisplayAlert("Errore", "Servizio non disponibile", "OK");
+				return;
+			}
+			// A reply to a name that is no longer the search text is dropped.
+			if (companyname != customer_search.Text)
+			{
+				return;
+			}
 
 			if (!json.Equals("null"))
 			{

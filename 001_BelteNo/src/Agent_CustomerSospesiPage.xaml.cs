@@ -24,9 +24,18 @@ namespace BelteNo
         {
             base.OnAppearing();
             HttpClient httpClient = new HttpClient();
-            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, "http://www.dealerportal.example/mobappv2/mob_app_dealer_outstanding.php?customerid=" + cliente.customer_id);
-            var result = await httpClient.SendAsync(req);
-            var content = await result.Content.ReadAsStringAsync();
+            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, "https://www.dealerportal.example/mobappv2/mob_app_dealer_outstanding.php?customerid=" + cliente.customer_id);
+            string content;
+            try
+            {
+                var result = await httpClient.SendAsync(req);
+                content = await result.Content.ReadAsStringAsync();
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("Errore", "Servizio non disponibile", "OK");
+                return;
+            }
             if (!content.Equals("null"))
             {
                 List<Response_Sospesi> lista = JsonConvert.DeserializeObject<List<Response_Sospesi>>(content);

@@ -39,8 +39,17 @@ namespace BelteNo
                 var content = new StringContent(JsonConvert.SerializeObject(new Post_email { AgentId = GlobalVariables.userid, Subject = subject, Body = body, CustomerId = cliente.customer_id }), Encoding.UTF8, "application/json");
                 var client = new HttpClient();
                 var url_server = "https://www.agentvoice.example/mobappv2/mob_app_agent_sendmail.php";
-                var response = await client.PostAsync(url_server, content);
-                response.EnsureSuccessStatusCode();
+                HttpResponseMessage response;
+                try
+                {
+                    response = await client.PostAsync(url_server, content);
+                    response.EnsureSuccessStatusCode();
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("Errore", "Il messaggio NON è stato inviato", "OK");
+                    return;
+                }
                 var responseString = await response.Content.ReadAsStringAsync();
                 
                 await DisplayAlert("", "Il messaggio è stato inviato", "OK");

@@ -20,10 +20,19 @@ namespace BelteNo
         public async void CheckLogin(object sender, EventArgs e)
         {
             HttpClient httpClient = new HttpClient();
-            var uri = "http://www.voiceapp-service.example/mobappv2/mob_app_auth.php?username=" + Uri.EscapeDataString(username.Text ?? "") + "&userpwd=" + Uri.EscapeDataString(password.Text ?? "");
+            var uri = "https://www.voiceapp-service.example/mobappv2/mob_app_auth.php?username=" + Uri.EscapeDataString(username.Text ?? "") + "&userpwd=" + Uri.EscapeDataString(password.Text ?? "");
             HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, uri);
-            HttpResponseMessage response = await httpClient.SendAsync(request);
-            string result = await response.Content.ReadAsStringAsync();
+            string result;
+            try
+            {
+                HttpResponseMessage response = await httpClient.SendAsync(request);
+                result = await response.Content.ReadAsStringAsync();
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("Errore", "Servizio non disponibile", "OK");
+                return;
+            }
             if (!result.Equals("null"))
             {
                 List<Response_login> lrl = JsonConvert.DeserializeObject<List<Response_login>>(result);

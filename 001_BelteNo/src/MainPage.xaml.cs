@@ -133,7 +133,7 @@ namespace BelteNo
             }
 
             // Nuova chiamata aggiunta messaggio utente
-            var url  = "http://www.messages.example/mobappv2/mob_app_add_msg.php?"
+            var url  = "https://www.messages.example/mobappv2/mob_app_add_msg.php?"
                  + "username=" + Uri.EscapeDataString(c_username ?? "") +
                  "&userpwd=" + Uri.EscapeDataString(c_password ?? "") +
                  "&msgfilename=" + Uri.EscapeDataString(rec_file_name ?? "");
@@ -163,6 +163,7 @@ namespace BelteNo
                  dataContent.Add(pContent, "pwd");
 
                  var response = await client.PostAsync(url, dataContent);
+                 response.EnsureSuccessStatusCode();
                  var json = response.Content.ReadAsStringAsync().Result;
 
                 // Messaggio arrivato a destinazione

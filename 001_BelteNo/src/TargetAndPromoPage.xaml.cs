@@ -43,11 +43,21 @@ namespace BelteNo
 
                 HttpClient httpClient = new HttpClient();
 
-                var requestMessage = new HttpRequestMessage(HttpMethod.Get, "http://www.agentportal.example/mobappv2/mob_app_agent_bonus.php?userid=" + GlobalVariables.userid);
+                var requestMessage = new HttpRequestMessage(HttpMethod.Get, "https://www.agentportal.example/mobappv2/mob_app_agent_bonus.php?userid=" + GlobalVariables.userid);
 
-                var response = await httpClient.SendAsync(requestMessage);
-
-                var json = await response.Content.ReadAsStringAsync();
+                HttpResponseMessage response;
+                string json;
+                try
+                {
+                    response = await httpClient.SendAsync(requestMessage);
+                    json = await response.Content.ReadAsStringAsync();
+                    httpClient.Dispose();
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("Errore", "Servizio non disponibile", "OK");
+                    return;
+                }
 
                 if (!json.Equals("null"))
                 {
@@ -104,11 +114,19 @@ namespace BelteNo
 
                 HttpClient httpClient_02 = new HttpClient();
 
-                requestMessage = new HttpRequestMessage(HttpMethod.Get, "http://www.agentportal.example/mobappv2/mob_app_agent_docs.php?userid=" + GlobalVariables.userid);
+                requestMessage = new HttpRequestMessage(HttpMethod.Get, "https://www.agentportal.example/mobappv2/mob_app_agent_docs.php?userid=" + GlobalVariables.userid);
 
-                response = await httpClient_02.SendAsync(requestMessage);
-
-                json = await response.Content.ReadAsStringAsync();
+                try
+                {
+                    response = await httpClient_02.SendAsync(requestMessage);
+                    json = await response.Content.ReadAsStringAsync();
+                    httpClient_02.Dispose();
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("Errore", "Servizio non disponibile", "OK");
+                    return;
+                }
 
                 if (!json.Equals("null"))
                 {
@@ -132,7 +150,7 @@ namespace BelteNo
             listView.IsVisible = false;
 
             var item = (Response_Promo)e.Item;
-            var wlink = "http://www.agentportal.example/mobappv2/mob_app_download_doc.php?f=" + item.docfilename;
+            var wlink = "https://www.agentportal.example/mobappv2/mob_app_download_doc.php?f=" + item.docfilename;
             if (Device.RuntimePlatform == "iOS")
             {
                 Device.OpenUri(new Uri(wlink));
@@ -140,29 +158,36 @@ namespace BelteNo
             else if (Device.RuntimePlatform == "Android")
             {
 
-                MemoryStream stream = new MemoryStream();
-                using (System.Net.Http.HttpClient yyylient = new System.Net.Http.HttpClient())
+                try
                 {
-                    var resultStream = await yyylient.GetStreamAsync(new System.Uri(wlink));
-                    if (resultStream != null)
+                    MemoryStream stream = new MemoryStream();
+                    using (System.Net.Http.HttpClient yyylient = new System.Net.Http.HttpClient())
                     {
-                        await resultStream.CopyToAsync(stream);
+                        var resultStream = await yyylient.GetStreamAsync(new System.Uri(wlink));
+                        if (resultStream != null)
+                        {
+                            await resultStream.CopyToAsync(stream);
+                        }
                     }
+
+                    var filename = "file1" + Path.GetExtension(item.docfilename);
+                    var file = await FileSystem.Current.LocalStorage.CreateFileAsync(filename, CreationCollisionOption.ReplaceExisting);
+
+
+                    using (System.IO.Stream sC = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite))
+                    {
+                        stream.WriteTo(sC);
+
+                    }
+
+
+                    string filepath = file.Path;
+                    DependencyService.Get<IPDFMng>().OpenFile(filepath, item.docfilename);
                 }
-
-                var filename = "file1.pdf";
-                var file = await FileSystem.Current.LocalStorage.CreateFileAsync(filename, CreationCollisionOption.ReplaceExisting);
-
-
-                using (System.IO.Stream sC = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite))
+                catch (Exception)
                 {
-                    stream.WriteTo(sC);
-
+                    await DisplayAlert("Errore", "Documento non disponibile", "OK");
                 }
-
-
-                string filepath = file.Path;
-                DependencyService.Get<IPDFMng>().OpenFile(filepath, item.docfilename);
             }
 
             act_ind.IsVisible = false;

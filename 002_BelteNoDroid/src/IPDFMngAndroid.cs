@@ -31,8 +31,10 @@ namespace BelteNo.Droid
                     break;
                 case ".jpg":
                 case ".jpeg":
-                case ".png":
                     file_type = "image/jpeg";
+                    break;
+                case ".png":
+                    file_type = "image/png";
                     break;
                 default:
                     file_type = "*/*";
@@ -69,7 +71,7 @@ namespace BelteNo.Droid
             {
                 if (Convert.ToInt32(Build.VERSION.SdkInt) >= 24)
                 {
-                    Application.Context.StartActivity(Intent.CreateChooser(intent, "View PDF"));
+                    Application.Context.StartActivity(Intent.CreateChooser(intent, "View PDF").SetFlags(ActivityFlags.NewTask));
                 }
                 else
                 {

@@ -65,11 +65,18 @@ namespace BelteNo.Droid
 
         void IMicrophoneMng.StopRecording()
         {
-            // Stop without a recording in progress throws, and since recorder is nulled
-            // afterwards, a second call is a no-op.
+            // Stop without a recording in progress, e.g. after StartRecording failed, throws; that
+            // is only logged, and since recorder is nulled afterwards, a second call is a no-op.
             if (recorder != null)
             {
-                recorder.Stop();
+                try
+                {
+                    recorder.Stop();
+                }
+                catch (Exception ex)
+                {
+                    System.Console.Out.WriteLine(ex.StackTrace);
+                }
                 recorder.Release();
                 // Released recorders cannot be reused, so the next StartRecording builds a new
                 // one.
@@ -102,6 +109,7 @@ namespace BelteNo.Droid
                 FileInputStream fis = new FileInputStream(file);
                 await player.SetDataSourceAsync(fis.FD);
                 player.Prepare();
+                fis.Close();
                 player.Start();
             }
             catch (Exception ex)

@@ -4,12 +4,20 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
 
 namespace Android.Content
 {
     public class Context
     {
-        public void StartActivity(Intent intent) => Console.WriteLine($"[intent] {intent}");
+        public void StartActivity(Intent intent)
+        {
+            // As on Android 9: outside an activity, an activity starts only in a new task.
+            if (!(this is App.Activity) && !intent.Flags.HasFlag(ActivityFlags.NewTask))
+                throw new InvalidOperationException("startActivity outside an activity needs FLAG_ACTIVITY_NEW_TASK");
+            Console.WriteLine($"[intent] {intent}");
+        }
     }
 
     [Flags]
@@ -34,7 +42,13 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetFlags(ActivityFlags flags) => this;
+        internal ActivityFlags Flags { get; private set; }
+
+        public Intent SetFlags(ActivityFlags flags)
+        {
+            Flags = flags;
+            return this;
+        }
 
         public static Intent CreateChooser(Intent target, string title) =>
             new Intent("android.intent.action.CHOOSER") { target = target, title = title };
@@ -136,7 +150,7 @@ namespace Android.Media
 
     public enum AudioEncoder { AmrNb }
 
-    /// <summary> The microphone's stand-in: silence at AMR-NB's 12.2 kbit/s, from Start to Stop. </summary>
+    /// <summary> The microphone's stand-in: silence at AMR-NB's 12.2 kbit/s, from Start to Stop, once the user has granted it. </summary>
     public class MediaRecorder
     {
         string outputFile;
@@ -144,7 +158,13 @@ namespace Android.Media
         DateTime started;
 
         public void Reset() => outputFile = null;
-        public void SetAudioSource(AudioSource source) { }
+
+        public void SetAudioSource(AudioSource source)
+        {
+            if (CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Microphone).Result != PermissionStatus.Granted)
+                throw new InvalidOperationException("setAudioSource failed: RECORD_AUDIO not granted");
+        }
+
         public void SetOutputFormat(OutputFormat format) { }
         public void SetAudioEncoder(AudioEncoder encoder) { }
         public void SetOutputFile(string path) => outputFile = path;
@@ -221,5 +241,7 @@ namespace Java.IO
         public FileInputStream(File file) => FD = new FileDescriptor(System.IO.File.OpenRead(file.Path));
 
         public FileDescriptor FD { get; }
+
+        public void Close() => FD.Stream.Dispose();
     }
 }

@@ -8,7 +8,6 @@ using BelteNo;
 var builder = WebApplication.CreateBuilder(args);
 builder.WebHost.ConfigureKestrel(kestrel =>
 {
-    kestrel.Listen(IPAddress.Loopback, 80);
     kestrel.Listen(IPAddress.Loopback, 443, listen => listen.UseHttps(X509Certificate2.CreateFromPemFile("cert/cert.pem", "cert/key.pem")));
 });
 var app = builder.Build();

@@ -12,7 +12,7 @@ start() {
     if [ ! -f "$here/cert/cert.pem" ]; then
         mkdir -p "$here/cert"
         openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=BelteNo web service stand-in" \
-            -addext "subjectAltName=DNS:www.dealer-portal.example,DNS:www.agentvoice.example" \
+            -addext "subjectAltName=$(printf 'DNS:%s,' $hosts | sed 's/,$//')" \
             -keyout "$here/cert/key.pem" -out "$here/cert/cert.pem" 2>/dev/null
         cat "${SSL_CERT_FILE:-/etc/ssl/certs/ca-certificates.crt}" "$here/cert/cert.pem" > "$here/cert/bundle.pem"
     fi
@@ -28,7 +28,7 @@ start() {
 stop() {
     [ -f "$here/server.pid" ] || return 0
     kill "$(cat "$here/server.pid")" 2>/dev/null || true
-    while (echo > /dev/tcp/127.0.0.1/80) 2>/dev/null; do sleep 0.2; done
+    while (echo > /dev/tcp/127.0.0.1/443) 2>/dev/null; do sleep 0.2; done
     rm -f "$here/server.pid"
 }
 

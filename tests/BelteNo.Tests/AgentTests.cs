@@ -25,7 +25,7 @@ namespace BelteNo.Tests
             Assert.Equal("(62%)", Named<Label>(info, "today_perc").Text);
             Assert.Equal(new GridLength(62, GridUnitType.Star), Named<ColumnDefinition>(info, "col1").Width);
             Assert.Equal(new GridLength(38, GridUnitType.Star), Named<ColumnDefinition>(info, "col2").Width);
-            Assert.Equal(new[] { "Promo inverno 2026", "Listino utensili" }, Rows<Response_Promo>(list).Select(p => p.docdesc));
+            Assert.Equal(new[] { "Promo inverno 2026", "Listino utensili", "Listino prezzi" }, Rows<Response_Promo>(list).Select(p => p.docdesc));
             Assert.False(Named<Label>(info, "no_promo").IsVisible);
         }
 
@@ -38,6 +38,17 @@ namespace BelteNo.Tests
             WaitFor(() => Named<Label>(info, "no_promo").IsVisible, "no promo notice");
             Assert.Equal("(25%)", Named<Label>(info, "today_perc").Text);
             Assert.Empty(Rows<Response_Promo>(Named<ListView>(info, "listView")));
+        }
+
+        [Fact]
+        public void Info_without_the_server_shows_an_error()
+        {
+            WithoutServer(() =>
+            {
+                Start(Agent);
+
+                See("[alert] Errore: Servizio non disponibile [OK]");
+            });
         }
 
         [Fact]
@@ -67,6 +78,27 @@ namespace BelteNo.Tests
             Assert.Equal(File.ReadAllBytes(local), File.ReadAllBytes(report));
             Assert.StartsWith("%PDF", File.ReadAllText(report));
             WaitFor(() => list.IsVisible, "promo list again");
+
+            // A document that is not a PDF keeps its own type.
+            TapRow(list, 2);
+            See($"[intent] android.intent.action.CHOOSER \"View PDF\": android.intent.action.VIEW file://{Path.ChangeExtension(report, ".xlsx")} application/vnd.ms-excel");
+        }
+
+        [Fact]
+        public void A_promo_that_cannot_be_downloaded_shows_an_error_and_the_list_again()
+        {
+            Start(Agent);
+            var info = Tab<TargetAndPromoPage>();
+            var list = Named<ListView>(info, "listView");
+            WaitFor(() => list.ItemsSource != null, "promo list");
+
+            WithoutServer(() =>
+            {
+                TapRow(list, 0);
+
+                See("[alert] Errore: Documento non disponibile [OK]");
+            });
+            WaitFor(() => list.IsVisible && !Named<ActivityIndicator>(info, "act_ind").IsVisible, "promo list again");
         }
 
         [Fact]
@@ -137,6 +169,20 @@ namespace BelteNo.Tests
         }
 
         [Fact]
+        public void Prodotti_without_the_server_shows_an_error()
+        {
+            OpenCustomer("Ferramenta");
+            var prodotti = Tab<Agent_CustomerListinoDispPage>();
+
+            WithoutServer(() =>
+            {
+                Type(prodotti, "customer_search", "trap");
+
+                See("[alert] Errore: Servizio non disponibile [OK]");
+            });
+        }
+
+        [Fact]
         public void Promo_lists_the_customers_promos_with_italian_dates()
         {
             OpenCustomer("Ferramenta");
@@ -184,6 +230,24 @@ namespace BelteNo.Tests
             Assert.Equal("{\"AgentId\":\"7\",\"CustomerId\":\"101\",\"Subject\":\"Consegna\",\"Body\":\"Il cliente chiede la data di consegna.\"}",
                 File.ReadAllText(Received("mail")));
             WaitFor(() => Named<Entry>(chiedi, "oggetto").Text == "" && Named<Editor>(chiedi, "messaggio").Text == "", "cleared form");
+        }
+
+        [Fact]
+        public void Chiedi_keeps_the_message_when_it_cannot_be_sent()
+        {
+            OpenCustomer("Ferramenta");
+            var chiedi = Tab<Agent_SendInfoPage>();
+            Type(chiedi, "oggetto", "Consegna");
+            Type(chiedi, "messaggio", "Il cliente chiede la data di consegna.");
+
+            WithoutServer(() =>
+            {
+                Tap(chiedi, "Inoltra messaggio");
+
+                See("[alert] Errore: Il messaggio NON è stato inviato [OK]");
+            });
+            Assert.Equal("Consegna", Named<Entry>(chiedi, "oggetto").Text);
+            Assert.Equal("Il cliente chiede la data di consegna.", Named<Editor>(chiedi, "messaggio").Text);
         }
     }
 }

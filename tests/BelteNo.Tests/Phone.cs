@@ -110,6 +110,14 @@ namespace BelteNo.Tests
         public static void Server(string command) =>
             Process.Start("bash", $"{root}/stubs/Server/serve.sh {command}").WaitForExit();
 
+        /// <summary> Does what a user does while the web service can't be reached, then starts it again. </summary>
+        public static void WithoutServer(Action act)
+        {
+            Server("stop");
+            try { act(); }
+            finally { Server("start"); }
+        }
+
         /// <summary> The newest file that the web service stand-in stored in the folder, or null. </summary>
         public static string Received(string folder)
         {

@@ -40,9 +40,9 @@ namespace BelteNo.Tests
             Assert.Equal("", File.ReadAllText(GlobalVariables.filePath));
         }
 
-        static MainPage Record()
+        static MainPage Record(string credentials = null)
         {
-            Start(Agent);
+            Start(credentials ?? Agent);
             var sos = Tab<MainPage>();
             Tap(Named<Button>(sos, "rec"));
             Tap(Named<Button>(sos, "stop_rec"));
@@ -67,18 +67,54 @@ namespace BelteNo.Tests
         public void Sos_send_without_the_server_shows_an_error()
         {
             var sos = Record();
-            Server("stop");
-            try
+            WithoutServer(() =>
             {
                 Tap(Named<Button>(sos, "send_rec"));
 
                 See("[alert] Errore: Il messaggio NON è arrivato a destinazione [OK]");
                 Assert.True(Named<Button>(sos, "send_rec").IsVisible);
-            }
-            finally
+            });
+        }
+
+        [Fact]
+        public void Sos_send_refused_by_the_server_shows_an_error()
+        {
+            // The password saved on the phone is no longer the one the service holds.
+            var sos = Record("lucia\nverdi2025\n21\nC\n");
+
+            Tap(Named<Button>(sos, "send_rec"));
+
+            See("[alert] Errore: Il messaggio NON è arrivato a destinazione [OK]");
+            Assert.False(Saw("[alert] Inviato"));
+        }
+
+        [Fact]
+        public void Sos_stop_after_a_recording_that_could_not_start_does_not_crash()
+        {
+            Start(Agent);
+            CrossPermissions.Current.Answer = PermissionStatus.Denied;
+            var sos = Tab<MainPage>();
+
+            Tap(Named<Button>(sos, "rec"));
+            Tap(Named<Button>(sos, "stop_rec"));
+
+            Assert.True(Named<Button>(sos, "play_rec").IsVisible);
+        }
+
+        [Fact]
+        public void Login_without_the_server_shows_an_error()
+        {
+            WithoutServer(() =>
             {
-                Server("start");
-            }
+                Start();
+                var login = Shown;
+                Type(login, "username", "mario");
+                Type(login, "password", "rossi2026");
+                Tap(login, "Login");
+
+                See("[alert] Errore: Servizio non disponibile [OK]");
+                Assert.IsType<Login>(Shown);
+            });
         }
 
         [Fact]
