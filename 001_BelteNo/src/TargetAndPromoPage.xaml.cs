@@ -51,12 +51,15 @@ namespace BelteNo
                 {
                     response = await httpClient.SendAsync(requestMessage);
                     json = await response.Content.ReadAsStringAsync();
-                    httpClient.Dispose();
                 }
                 catch (Exception)
                 {
                     await DisplayAlert("Errore", "Servizio non disponibile", "OK");
                     return;
+                }
+                finally
+                {
+                    httpClient.Dispose();
                 }
 
                 if (!json.Equals("null"))
@@ -120,12 +123,15 @@ namespace BelteNo
                 {
                     response = await httpClient_02.SendAsync(requestMessage);
                     json = await response.Content.ReadAsStringAsync();
-                    httpClient_02.Dispose();
                 }
                 catch (Exception)
                 {
                     await DisplayAlert("Errore", "Servizio non disponibile", "OK");
                     return;
+                }
+                finally
+                {
+                    httpClient_02.Dispose();
                 }
 
                 if (!json.Equals("null"))
