@@ -10,15 +10,20 @@ namespace BelteNo.Tests
 {
     public class ServiceTests
     {
-        [Fact]
-        public void Login_with_right_credentials_saves_them_and_shows_the_tabs()
+        /// <summary> A fresh start with no saved credentials, and a login on the page that shows. </summary>
+        static void LogIn(string username, string password)
         {
             Start();
             var login = Shown;
-
-            Type(login, "username", "mario");
-            Type(login, "password", "rossi2026");
+            Type(login, "username", username);
+            Type(login, "password", password);
             Tap(login, "Login");
+        }
+
+        [Fact]
+        public void Login_with_right_credentials_saves_them_and_shows_the_tabs()
+        {
+            LogIn("mario", "rossi2026");
 
             WaitFor(() => Shown is TabbedPageMenu, "tab menu");
             Assert.Equal("Info", Ui(() => ((TabbedPage)Shown).Children[0].Title));
@@ -28,12 +33,7 @@ namespace BelteNo.Tests
         [Fact]
         public void Login_with_a_wrong_password_is_refused()
         {
-            Start();
-            var login = Shown;
-
-            Type(login, "username", "mario");
-            Type(login, "password", "wrong");
-            Tap(login, "Login");
+            LogIn("mario", "wrong");
 
             See("[alert] Attenzione: User e/o Password sbagliate [OK]");
             Assert.IsType<Login>(Shown);
@@ -106,11 +106,7 @@ namespace BelteNo.Tests
         {
             WithoutServer(() =>
             {
-                Start();
-                var login = Shown;
-                Type(login, "username", "mario");
-                Type(login, "password", "rossi2026");
-                Tap(login, "Login");
+                LogIn("mario", "rossi2026");
 
                 See("[alert] Errore: Servizio non disponibile [OK]");
                 Assert.IsType<Login>(Shown);
