@@ -47,12 +47,12 @@ namespace BelteNo.Droid
 
             System.IO.File.WriteAllBytes(path, bytes);
 
-            Java.IO.File file2 = new Java.IO.File(path);
+            Java.IO.File file = new Java.IO.File(path);
 
             // The copy is made readable because the viewer opens it from another app.
-            file2.SetReadable(true);
+            file.SetReadable(true);
 
-            Android.Net.Uri uri = Android.Net.Uri.FromFile(file2);
+            Android.Net.Uri uri = Android.Net.Uri.FromFile(file);
 
             Intent intent = new Intent(Intent.ActionView);
 

@@ -10,10 +10,10 @@ namespace BelteNo
 
         Response_ListaClienti cliente;
 
-        public Agent_CustomerDetailPage(Response_ListaClienti a)
+        public Agent_CustomerDetailPage(Response_ListaClienti cliente)
         {
             InitializeComponent();
-            cliente = a;
+            this.cliente = cliente;
             // XAML bindings read this customer's properties by name.
             BindingContext = cliente;
 

@@ -12,10 +12,10 @@ namespace BelteNo
     public partial class Agent_CustomerListinoDispPage : ContentPage
     {
         Response_ListaClienti cliente = null;
-        public Agent_CustomerListinoDispPage(Response_ListaClienti a)
+        public Agent_CustomerListinoDispPage(Response_ListaClienti cliente)
         {
             InitializeComponent();
-            cliente = a;
+            this.cliente = cliente;
             BindingContext = cliente;
         }
         public void GoBack(Object sender, EventArgs e)
@@ -36,11 +36,11 @@ namespace BelteNo
 
                 HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "https://www.dealer-portal.example/mobappv2/mob_app_dealer_product_list.php?customerid=" + cliente.customer_id + "&lng=1&keyword=" + Uri.EscapeDataString(keyword));
 
-                string deserializeObj;
+                string json;
                 try
                 {
                     HttpResponseMessage response = await client.SendAsync(request);
-                    deserializeObj = await response.Content.ReadAsStringAsync();
+                    json = await response.Content.ReadAsStringAsync();
                 }
                 catch (Exception)
                 {
@@ -56,10 +56,10 @@ namespace BelteNo
 
                 // When nothing matches, the server sends the literal text "null". That case
                 // empties the list rather than being deserialized.
-                if (deserializeObj.Equals("null") == false)
+                if (json.Equals("null") == false)
                 {
-                    var document = JsonConvert.DeserializeObject<List<Response_ListaProdotti>>(deserializeObj);
-                    listView.ItemsSource = document;
+                    var lista = JsonConvert.DeserializeObject<List<Response_ListaProdotti>>(json);
+                    listView.ItemsSource = lista;
                 }
                 else
                 {

@@ -14,10 +14,10 @@ namespace BelteNo
     {
         Response_ListaClienti cliente;
 
-        public Agent_CustomerNettiPage(Response_ListaClienti a)
+        public Agent_CustomerNettiPage(Response_ListaClienti cliente)
         {
             InitializeComponent();
-            cliente = a;
+            this.cliente = cliente;
             this.BindingContext = cliente;
         }
         public void GoBack(object sender, EventArgs e)
@@ -28,27 +28,27 @@ namespace BelteNo
         protected async override void OnAppearing()
         {
             base.OnAppearing();
-            HttpClient httpClienti = new HttpClient();
-            HttpRequestMessage httpbodyi = new HttpRequestMessage(HttpMethod.Get, "https://www.promo-service.example/mobappv2/mob_app_dealer_promo_list.php?customerid=" + cliente.customer_id);
-            string responsestringi;
+            HttpClient httpClient = new HttpClient();
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "https://www.promo-service.example/mobappv2/mob_app_dealer_promo_list.php?customerid=" + cliente.customer_id);
+            string responseString;
             try
             {
-                responsestringi = await (await httpClienti.SendAsync(httpbodyi)).Content.ReadAsStringAsync();
+                responseString = await (await httpClient.SendAsync(request)).Content.ReadAsStringAsync();
             }
             catch (Exception)
             {
                 await DisplayAlert("Errore", "Servizio non disponibile", "OK");
                 return;
             }
-            if (!responsestringi.Equals("null") && !responsestringi.Equals("") && !responsestringi.Equals("KO") && responsestringi != null)
+            if (!responseString.Equals("null") && !responseString.Equals("") && !responseString.Equals("KO") && responseString != null)
             {
-                var data = JsonConvert.DeserializeObject<List<Response_Netti>>(responsestringi);
+                var data = JsonConvert.DeserializeObject<List<Response_Netti>>(responseString);
                 for (int i = 0; i < data.Count; i++)
                 {
-                    string[] sreationdate = data[i].promocreationdate.Split('-');
-                    string[] sdeldate = data[i].promoutofdate.Split('-');
-                    data[i].promocreationdate = sreationdate[2] + "-" + sreationdate[1] + "-" + sreationdate[0];
-                    data[i].promoutofdate = sdeldate[2] + "-" + sdeldate[1] + "-" + sdeldate[0];
+                    string[] creationdate = data[i].promocreationdate.Split('-');
+                    string[] outofdate = data[i].promoutofdate.Split('-');
+                    data[i].promocreationdate = creationdate[2] + "-" + creationdate[1] + "-" + creationdate[0];
+                    data[i].promoutofdate = outofdate[2] + "-" + outofdate[1] + "-" + outofdate[0];
                 }
                 listView.ItemsSource = data;
             }

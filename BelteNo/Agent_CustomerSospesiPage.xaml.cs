@@ -10,10 +10,10 @@ namespace BelteNo
 	public partial class Agent_CustomerSospesiPage : ContentPage
 	{
 		Response_ListaClienti cliente;
-		public Agent_CustomerSospesiPage (Response_ListaClienti a)
+		public Agent_CustomerSospesiPage (Response_ListaClienti cliente)
 		{
 			InitializeComponent ();
-            cliente = a;
+            this.cliente = cliente;
             BindingContext = cliente;
 		}
         public void GoBack(Object sender, EventArgs e)
@@ -54,9 +54,9 @@ namespace BelteNo
         }
         public async void ShowSospesoInfo(object sender, ItemTappedEventArgs e)
         {
-            Response_Sospesi soso = (Response_Sospesi)e.Item;
+            Response_Sospesi sospeso = (Response_Sospesi)e.Item;
             string segno = "";
-            if (soso.docmark.Equals("0"))
+            if (sospeso.docmark.Equals("0"))
             {
                 segno = "no";
             }
@@ -64,7 +64,7 @@ namespace BelteNo
             {
                 segno = "si";
             }
-            await DisplayAlert("", "N° Doc : "+soso.docnum+"\nContras : "+segno+"\nData Insoluto : "+soso.docexpirydate, "OK");
+            await DisplayAlert("", "N° Doc : "+sospeso.docnum+"\nContras : "+segno+"\nData Insoluto : "+sospeso.docexpirydate, "OK");
         }
 	}
 }

@@ -15,10 +15,10 @@ namespace BelteNo
         /// page.
         /// </summary>
         Response_ListaClienti cliente;
-        public Agent_SendInfoPage (Response_ListaClienti a)
+        public Agent_SendInfoPage (Response_ListaClienti cliente)
 		{
 			InitializeComponent ();
-            cliente = a;
+            this.cliente = cliente;
             this.BindingContext = cliente;
 		}
 

@@ -146,14 +146,14 @@ namespace BelteNo
              {
 
                  // Leggo l'audio e invio
-                 byte[] imageByteData = System.IO.File.ReadAllBytes(filePath);
+                 byte[] audioByteData = System.IO.File.ReadAllBytes(filePath);
 
                  var client = new HttpClient();
 
                  MultipartFormDataContent dataContent = new MultipartFormDataContent();
 
               
-                 ByteArrayContent baContent = new ByteArrayContent(imageByteData);
+                 ByteArrayContent baContent = new ByteArrayContent(audioByteData);
                  StringContent sContent = new StringContent(c_username);
                  StringContent pContent = new StringContent(c_password);
 

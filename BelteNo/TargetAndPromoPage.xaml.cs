@@ -72,7 +72,7 @@ namespace BelteNo
                     string[] max_bonus_03 = busObj[0].price_03.Split('.');
                     int curAm = Convert.ToInt32(amount[0]);
                     int maxBonus = Convert.ToInt32(max_bonus[0]);
-                    string tmpStr = max_bonus[0];
+                    string targetPrice = max_bonus[0];
                     int maxBonus_02 = Convert.ToInt32(max_bonus_02[0]);
                     int maxBonus_03 = Convert.ToInt32(max_bonus_03[0]);
                     int hundred = 100;
@@ -82,13 +82,13 @@ namespace BelteNo
                     {
                         perc = (curAm * hundred) / maxBonus_02;
                         perc_02 = hundred - perc;
-                        tmpStr = max_bonus_02[0];
+                        targetPrice = max_bonus_02[0];
                     }
                     if (perc_02 < 0)
                     {
                         perc = (curAm * hundred) / maxBonus_03;
                         perc_02 = hundred - perc;
-                        tmpStr = max_bonus_03[0];
+                        targetPrice = max_bonus_03[0];
                     }
 
 
@@ -107,9 +107,9 @@ namespace BelteNo
                     }
 
                     curamount.Text = (amount[0] + "€");
-                    price_01.Text = (tmpStr + "€");
-                    string[] ss = busObj[0].enddate.Split('-');
-                    enddate.Text = ss[2] + "-" + ss[1] + "-" + ss[0];
+                    price_01.Text = (targetPrice + "€");
+                    string[] date = busObj[0].enddate.Split('-');
+                    enddate.Text = date[2] + "-" + date[1] + "-" + date[0];
                     today_perc.Text = "(" + perc + "%)";
 
                 }
@@ -167,9 +167,9 @@ namespace BelteNo
                 try
                 {
                     MemoryStream stream = new MemoryStream();
-                    using (System.Net.Http.HttpClient yyylient = new System.Net.Http.HttpClient())
+                    using (HttpClient httpClient_03 = new HttpClient())
                     {
-                        var resultStream = await yyylient.GetStreamAsync(new System.Uri(wlink));
+                        var resultStream = await httpClient_03.GetStreamAsync(new System.Uri(wlink));
                         if (resultStream != null)
                         {
                             await resultStream.CopyToAsync(stream);

@@ -28,19 +28,19 @@ namespace BelteNo {
             // On iOS a denied status is final, since the system won't prompt again, so the only
             // way forward is to offer the settings page and return the denied status unchanged.
             if (Device.RuntimePlatform == "iOS" && permissionStatus == PermissionStatus.Denied) {
-                var nuovoREsult = Application.Current?.MainPage?.DisplayAlert(
+                var alertResult = Application.Current?.MainPage?.DisplayAlert(
                     "Accesso al MICROFONO e alla MEMORIA richiesto",
                     "Per questa funzionalità devi autorizzare l'accesso al MICROFONO e alla MEMORIA. \n\nPremi 'IMPOSTAZIONI', accedi ad 'AUTORIZZAZIONI' e attiva il MICROFONO e la MEMORIA.",
                     "Impostazioni",
                     "Forse dopo");
                 // The alert is null when there is no current application or main page; then no
                 // dialog is shown and the current status is returned.
-                if (nuovoREsult == null) {
+                if (alertResult == null) {
                     return permissionStatus;
                 }
                 // The alert's task yields true only when the accept button, the settings one, is
                 // pressed.
-                if (await nuovoREsult) {
+                if (await alertResult) {
                     CrossPermissions.Current.OpenAppSettings();
                 }
 
@@ -61,15 +61,15 @@ namespace BelteNo {
                 // A refused request shows the same settings dialog as the iOS path.
                 if (results[permission] != PermissionStatus.Granted) {
                     permissionStatus = results[permission];
-                    var nuovoREsult = Application.Current?.MainPage?.DisplayAlert(
+                    var alertResult = Application.Current?.MainPage?.DisplayAlert(
                         "Accesso al MICROFONO e alla MEMORIA richiesto",
                         "Per questa funzionalità devi autorizzare l'accesso al MICROFONO e alla MEMORIA. \n\nPremi 'IMPOSTAZIONI', accedi ad 'AUTORIZZAZIONI' e attiva il MICROFONO e la MEMORIA.",
                         "Impostazioni",
                         "Forse dopo");
-                    if (nuovoREsult == null) {
+                    if (alertResult == null) {
                         return permissionStatus;
                     }
-                    if (await nuovoREsult) {
+                    if (await alertResult) {
                         CrossPermissions.Current.OpenAppSettings();
                     }
 
