@@ -61,7 +61,7 @@ namespace BelteNo.Droid
             intent.SetFlags(ActivityFlags.NewDocument | ActivityFlags.NewTask);
 
             // Android 7.0+ nougat neccessary to open files
-            if (Convert.ToInt32(Build.VERSION.SdkInt) >= 24)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
             {
                 Android.OS.StrictMode.VmPolicy.Builder b = new Android.OS.StrictMode.VmPolicy.Builder();
                 Android.OS.StrictMode.SetVmPolicy(b.Build());
@@ -69,7 +69,7 @@ namespace BelteNo.Droid
 
             try
             {
-                if (Convert.ToInt32(Build.VERSION.SdkInt) >= 24)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 {
                     Application.Context.StartActivity(Intent.CreateChooser(intent, "View PDF").SetFlags(ActivityFlags.NewTask));
                 }

@@ -50,8 +50,6 @@ namespace BelteNo
                     await DisplayAlert("Errore", "Il messaggio NON è stato inviato", "OK");
                     return;
                 }
-                var responseString = await response.Content.ReadAsStringAsync();
-                
                 await DisplayAlert("", "Il messaggio è stato inviato", "OK");
                 // The form is cleared only after a successful post, so a failed send keeps the
                 // text for another try.

@@ -120,7 +120,7 @@ namespace BelteNo
             }
 
             // Carico le credenziai dal file 
-            string cred_path=Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + @GlobalVariables.CredentialFileName;
+            string cred_path=Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + GlobalVariables.CredentialFileName;
             string c_username="";
 
             string c_password = "";
@@ -138,15 +138,11 @@ namespace BelteNo
                  "&userpwd=" + Uri.EscapeDataString(c_password ?? "") +
                  "&msgfilename=" + Uri.EscapeDataString(rec_file_name ?? "");
 
-             // Prepare file for sending
-             var contentType = "application/octet-stream";
-             var filePath = file_path;
-
              try
              {
 
                  // Leggo l'audio e invio
-                 byte[] audioByteData = System.IO.File.ReadAllBytes(filePath);
+                 byte[] audioByteData = System.IO.File.ReadAllBytes(file_path);
 
                  var client = new HttpClient();
 
@@ -164,7 +160,6 @@ namespace BelteNo
 
                  var response = await client.PostAsync(url, dataContent);
                  response.EnsureSuccessStatusCode();
-                 var json = response.Content.ReadAsStringAsync().Result;
 
                 // Messaggio arrivato a destinazione
                 await  DisplayAlert("Inviato", "Il messaggio è arrivato a destinazione", "OK");
@@ -182,7 +177,7 @@ namespace BelteNo
                 delete_rec.IsEnabled = true;
                 act_ind.IsVisible = false;
 
-            } catch (Exception e1)
+            } catch (Exception)
             {
                 await DisplayAlert("Errore", "Il messaggio NON è arrivato a destinazione", "OK");
                 

@@ -37,7 +37,7 @@ namespace BelteNo
                         await Utils.CheckPermissions(Permission.Storage);
                     }
                 }
-                catch (Exception ex) { }
+                catch (Exception) { }
 
 
 
@@ -75,19 +75,18 @@ namespace BelteNo
                     string targetPrice = max_bonus[0];
                     int maxBonus_02 = Convert.ToInt32(max_bonus_02[0]);
                     int maxBonus_03 = Convert.ToInt32(max_bonus_03[0]);
-                    int hundred = 100;
-                    int perc = (curAm * hundred) / maxBonus;
-                    int perc_02 = hundred - perc;
+                    int perc = (curAm * 100) / maxBonus;
+                    int perc_02 = 100 - perc;
                     if (perc_02 < 0)
                     {
-                        perc = (curAm * hundred) / maxBonus_02;
-                        perc_02 = hundred - perc;
+                        perc = (curAm * 100) / maxBonus_02;
+                        perc_02 = 100 - perc;
                         targetPrice = max_bonus_02[0];
                     }
                     if (perc_02 < 0)
                     {
-                        perc = (curAm * hundred) / maxBonus_03;
-                        perc_02 = hundred - perc;
+                        perc = (curAm * 100) / maxBonus_03;
+                        perc_02 = 100 - perc;
                         targetPrice = max_bonus_03[0];
                     }
 

@@ -60,7 +60,6 @@ namespace BelteNo {
 
                 // A refused request shows the same settings dialog as the iOS path.
                 if (results[permission] != PermissionStatus.Granted) {
-                    permissionStatus = results[permission];
                     var alertResult = Application.Current?.MainPage?.DisplayAlert(
                         "Accesso al MICROFONO e alla MEMORIA richiesto",
                         "Per questa funzionalità devi autorizzare l'accesso al MICROFONO e alla MEMORIA. \n\nPremi 'IMPOSTAZIONI', accedi ad 'AUTORIZZAZIONI' e attiva il MICROFONO e la MEMORIA.",
